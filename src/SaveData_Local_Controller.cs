@@ -235,11 +235,11 @@ public class SaveData_Local_Controller : MonoBehaviour
 			//
 
 			// user data
-			_ceUserAccountJSON = DB_User.Instance.GetJSON(false);
+			_ceUserAccountJSON = DB_User.Instance.GetJSON();
 			PlayerPrefsEx.SetString(CE_FRAMEWORK_DATA_LOCAL_USER_ACCOUNT_DATA, _ceUserAccountJSON );
 			
 			// ce progression data
-			_ceUserProgressJSON = DB_ProgressData.Instance.GetJSON(false);
+			_ceUserProgressJSON = DB_ProgressData.Instance.GetJSON();
 			PlayerPrefsEx.SetString(CE_FRAMEWORK_DATA_LOCAL_PROGRESSION_DATA , _ceUserProgressJSON);
 		}
 	}

@@ -27,8 +27,9 @@ public static class Program
 		string shown = null;
 		while (!Application.hasQuit)
 		{
+			// One typed line a frame, so each tap is a frame of its own.
 			string command;
-			while (typed.TryDequeue(out command))
+			if (typed.TryDequeue(out command))
 				Scenes.Type(command);
 			Engine.Step(1 / 30f);
 

@@ -23,6 +23,7 @@ public class LevelLoader_Controller : MonoBehaviour
 	
 	private System.Collections.ArrayList levelsLoaded;
 	private System.Collections.ArrayList levelsLoading;
+	private Dictionary<string, AsyncOperation> asyncLoads;
 
 	
 	void Awake()
@@ -33,6 +34,7 @@ public class LevelLoader_Controller : MonoBehaviour
 
 		levelsLoaded = new System.Collections.ArrayList();
 		levelsLoading = new System.Collections.ArrayList();
+		asyncLoads = new Dictionary<string, AsyncOperation>();
 
 	}
 
@@ -45,15 +47,15 @@ public class LevelLoader_Controller : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		// Polls each frame until every requested scene reports as streamed or loaded, then fires
-		// onLevelLoaded per scene.
+		// Polls each frame until every requested scene reports as streamed or loaded (an async
+		// load once it is done), then fires onLevelLoaded per scene.
 		if (levelsLoading != null && levelsLoading.Count > 0)
 		{
 	
 			for (int i = 0; i < levelsLoading.Count; i++)
 			{
 				string level = levelsLoading[i].ToString();
-				if (Application.GetStreamProgressForLevel(level) >= 1 || Application.loadedLevelName == level)
+				if ((asyncLoads.ContainsKey(level) ? asyncLoads[level].isDone : Application.GetStreamProgressForLevel(level) >= 1) || Application.loadedLevelName == level)
 				{
 					// Removing while indexing forward skips the next entry this frame; it is
 					// picked up on a later frame.
@@ -150,7 +152,7 @@ public class LevelLoader_Controller : MonoBehaviour
 	        {
 	            Application.backgroundLoadingPriority = ThreadPriority.High;
 	        }
-			Application.LoadLevelAdditiveAsync(sceneName);
+			asyncLoads[sceneName] = Application.LoadLevelAdditiveAsync(sceneName);
 			levelsLoading.Add(sceneName);
 		}
 	}

@@ -126,6 +126,9 @@ public class RuleTests
 		Assert.Equal(1, builds);
 		Assert.Equal(ThreadPriority.High, Application.backgroundLoadingPriority);
 		Engine.Step(0.1f);
+		Assert.Equal(1, builds);
+		Assert.Equal(new[] { "Menu" }, loaded);
+		Engine.Step(0.1f);
 		Assert.Equal(2, builds);
 		Assert.Equal(new[] { "Menu", "Gameplay" }, loaded);
 		Assert.Equal(ThreadPriority.Normal, Application.backgroundLoadingPriority);

@@ -34,7 +34,7 @@ public class InputPromptPage : UIPage
 			inputPrompt.color = tintColor;
 			// The prompt fades in and out in a ping-pong loop until it is stopped by its tween
 			// name.
-			iTween.ValueTo(this.gameObject, iTween.Hash("name", "promptPlayerInput", "from", 0.0f, "to", 1.0f, "time", 1.0f, "tween", iTween.EaseType.easeInExpo, "looptype", iTween.LoopType.pingPong, "onupdate", "OnTweenMenuFade"));
+			iTween.ValueTo(this.gameObject, iTween.Hash("name", "promptPlayerInput", "from", 0.0f, "to", 1.0f, "time", 1.0f, "easetype", iTween.EaseType.easeInExpo, "looptype", iTween.LoopType.pingPong, "onupdate", "OnTweenMenuFade"));
 		}
 		else
 			iTween.StopByName("promptPlayerInput");

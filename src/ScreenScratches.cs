@@ -36,6 +36,9 @@ public class ScreenScratches : MonoBehaviour
 		// back to its resting size.
 		originalLeftScale = monsterScratchLeft.transform.localScale;
 		originalRightScale = monsterScratchRight.transform.localScale;
+		// A mark left on by an earlier scratch is hidden, so only this scratch's marks show.
+		monsterScratchLeft.renderer.enabled = false;
+		monsterScratchRight.renderer.enabled = false;
 
 		if(handType == MonsterHand.eHandType.LeftHand)
 		{

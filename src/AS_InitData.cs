@@ -19,11 +19,8 @@ public class AS_InitData : AppStep
 		DB_User.Instance.LoginGuest();
 		DB_ProgressData.Instance.OnPlayerLogin();
 		
-		DB_User dbUser = DB_User.Instance;
-		DB_ProgressData dbProgressData = DB_ProgressData.Instance;
-		
 		// Update our analytics
-		Analytics_Controller.Instance.OnEventLoginUser(dbUser, dbProgressData);
+		Analytics_Controller.Instance.OnEventLoginUser(DB_User.Instance, DB_ProgressData.Instance);
 		
 		// initialize our adverts
 		Advertisements_Controller.Instance.Initialize();

@@ -170,12 +170,9 @@ public class DB_User : MonoBehaviour
 		DateTime now = DateTime.UtcNow;
 		// TimeSpan.Days counts whole elapsed days only, e.g. 47 hours gives 1, and a time in the
 		// future gives a negative value.
-		int daysPlayed = now.Subtract (first_login).Days;
+		days_played = now.Subtract (first_login).Days;
 		// Must be computed before last_login is overwritten below, or it would always be 0.
-		int daysOff = now.Subtract(last_login).Days;
-
-		days_played = daysPlayed;
-		days_off = daysOff;
+		days_off = now.Subtract(last_login).Days;
 
 		last_login = now;
 		// Checked before the increment, so the first ever login sees 0 sessions and is marked new.

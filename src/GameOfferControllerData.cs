@@ -36,8 +36,7 @@ public class GameOfferControllerData : MonoBehaviour {
 		dict["gameOfferReward"] = JsonWriter.Serialize(gameOfferReward);
 		dict["gameOfferTotalAverage"] = JsonWriter.Serialize(gameOfferTotalAverage);
 
-		string jsonStr = JsonWriter.Serialize(dict);
-		return jsonStr;
+		return JsonWriter.Serialize(dict);
 	}
 
 	public void LoadJSON(string jsonData) {

@@ -35,7 +35,6 @@ public class GameOverPage : UIPage
 		Benchy.Begin("coShowGameOverPage");
 		
 		DB_ProgressData progressData = DB_ProgressData.Instance;
-		DB_User userData = DB_User.Instance;
 
 		// All values are filled in while the page is still hidden, so each reveal shows final
 		// text.
@@ -76,7 +75,7 @@ public class GameOverPage : UIPage
 		totalRooms.gameObject.SetActive(true);
 		// The level fraction is turned into a percentage for the meter; 3 of 12 rooms gives 25. A
 		// roomsToNextLevel of zero would divide by zero.
-		float totalProgress = (float)progressData.roomsClearedThisLevel / (float)progressData.roomsToNextLevel;
+		float totalProgress = (float)progressData.roomsClearedThisLevel / progressData.roomsToNextLevel;
 		levelProgressMeter.SetTargetProgress(totalProgress * 100);
 		levelProgressMeter.EnableMeter(true);
 		yield return new WaitForSeconds(0.50f);
